@@ -1,0 +1,9 @@
+namespace Common
+{
+    /// <summary>
+    /// Empty internal class with no members.
+    /// </summary>
+    class IVideoFileService
+    {
+    }
+}
