@@ -75,7 +75,7 @@ namespace Galmeria.VideoFrameExplorer
             this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(System.Reflection.Assembly.GetExecutingAssembly()));
             this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(IViewService).Assembly));
             this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(IVideoService).Assembly));
-            this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(VideoService).Assembly));
+            this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(VideoServiceAdapter).Assembly));
             this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(FFmpegVideoService).Assembly));
 
             this.AggregateCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ISettingProvider).Assembly)); 

@@ -1,6 +1,5 @@
 using Galmeria.DotNetExtras.WPF.MefDialogService;
 using Galmeria.VideoFrameExplorer.Common;
-using Galmeria.VideoFrameExplorer.Common.Models;
 using Microsoft.Practices.Prism.Commands;
 using System.ComponentModel.Composition;
 

@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Input;
+using Galmeria.DotNetExtras.IO.Uris;
 using Galmeria.VideoFrameExplorer.Common;
 
 namespace Galmeria.VideoFrameExplorer.ViewModel.FilePanels

@@ -1,0 +1,19 @@
+using System.ComponentModel.Composition;
+using System.Windows;
+using Galmeria.DotNetExtras.WPF.MefDialogService;
+
+namespace Galmeria.VideoFrameExplorer.View.Dialogs
+{
+    /// <summary>
+    /// Interaction logic for ExtractFrameDialog.xaml
+    /// </summary>
+    [ExportView("ExtractFrameDialog")]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public partial class ExtractFrameDialog : Window
+    {
+        public ExtractFrameDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
