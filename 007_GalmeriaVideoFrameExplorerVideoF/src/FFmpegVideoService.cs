@@ -248,7 +248,7 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 			}
 
 			//get the dimensions of the video
-			reDuration = new Regex(@"(\d{2,3})x(\d{2,3})");
+			reDuration = new Regex(@"(\d{2,4})x(\d{2,4})");
 			m = reDuration.Match(retInfo.RawInfo);
 			if (m.Success)
 			{

@@ -17,9 +17,8 @@ namespace Galmeria.VideoFrameExplorer.Common.Thumbnails
 
         private static string GetProgressText(string text)
         {
-            // The format string has no placeholder, so every stage shows the same text and the
-            // stage name is dropped.
-            return string.Format("Generating Thumbnail", text);
+            // Names the stage after a common prefix, e.g. "Generating Thumbnail: Drawing Frames".
+            return string.Format("Generating Thumbnail: {0}", text);
         }
 
         public static GeneratingThumbnailAsyncProgress MakeCalulation
