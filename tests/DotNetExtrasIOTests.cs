@@ -18,6 +18,8 @@ namespace Galmeria.VideoFrameExplorer.Tests
             {
                 Assert.Equal("1.5 MB", DigitalInfoSize.FromBytesToUnitWithShortestSize(1572864).ToString());
                 Assert.Equal("2.0 KB", DigitalInfoSize.FromBytes(2048).ToKilobytes().ToString("{0:#0.0} {0:u}"));
+                // A provider without the size formatter falls back to it.
+                Assert.Equal("1.5 MB", DigitalInfoSize.FromBytesToUnitWithShortestSize(1572864).ToString(CultureInfo.InvariantCulture));
             }
             finally
             {

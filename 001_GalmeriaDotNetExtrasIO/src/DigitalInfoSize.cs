@@ -81,7 +81,7 @@ namespace Galmeria.DotNetExtras.IO
             string outputValue = String.Empty;
             // Arguments that are not DigitalInfoSize are formatted normally, so the same provider
             // can serve mixed placeholder lists.
-            if (arg.GetType() != typeof(DigitalInfoSize))
+            if (arg == null || arg.GetType() != typeof(DigitalInfoSize))
             {
                 try
                 {
@@ -331,7 +331,7 @@ namespace Galmeria.DotNetExtras.IO
         /// <summary>
         /// Current digital size unit
         /// </summary>
-        public DigitalInfoUnit Unit { get; set; }
+        public DigitalInfoUnit Unit { get; private set; }
 
         private DigitalInfoSize ToUnit(DigitalInfoUnit unit)
         {
@@ -497,13 +497,14 @@ namespace Galmeria.DotNetExtras.IO
         }
 
         /// <summary>
-        /// A null provider falls back to the static Formatter, and an empty format becomes "{0}",
+        /// A null provider, or one that does not supply a DigitalInfoSizeFormat, such as a culture,
+        /// falls back to the static Formatter, and an empty format becomes "{0}",
         /// which sends this object through the provider with no format and so uses its default
         /// pattern.
         /// </summary>
         public string ToString(string format, IFormatProvider formatProvider)
         {
-            if (formatProvider == null)
+            if (formatProvider == null || !(formatProvider.GetFormat(typeof(ICustomFormatter)) is DigitalInfoSizeFormat))
             {
                 formatProvider = Formatter;
             }
