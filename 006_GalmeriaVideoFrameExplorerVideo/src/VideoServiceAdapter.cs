@@ -21,17 +21,19 @@ namespace Galmeria.VideoFrameExplorer.Video
         {
             var videoInfo = syncVideoService.GetVideoInfo(filePath);
 
-            int startInterval = 10;
+            int startInterval = videoInfo.Duration.TotalSeconds > 10 ? 10 : 0;
             // Frames start 10 seconds in and share the rest evenly: a 110-second video with count
-            // 4 gives 25-second steps, at 10, 35, 60 and 85 seconds.
+            // 4 gives 25-second steps, at 10, 35, 60 and 85 seconds. A video of ten seconds or
+            // less, or one whose duration could not be read, is shared from its start.
             double interval = (videoInfo.Duration.TotalSeconds - startInterval) / count;
 
             // Work runs on a long-running task but Wait blocks the caller until every frame is
-            // reported; a cancelled token makes Wait throw.
+            // reported; a cancelled token stops it before the next frame and makes Wait throw.
             Task.Factory.StartNew(() =>
                 {
                     for (int i = 0; i < count; i++)
                     {
+                        tokenSource.Token.ThrowIfCancellationRequested();
                         TimeSpan timeSpan = TimeSpan.FromSeconds(startInterval + (i * interval));
                         var bitmapSource = syncVideoService.GetFrame(filePath, timeSpan);
                         

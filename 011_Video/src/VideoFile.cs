@@ -151,10 +151,11 @@ namespace Video
 					{
 						int i;
 						int count = mediaData.Count;
-						int offset = 10;
+						int offset = mediaPlayer.NaturalDuration.TimeSpan.TotalSeconds > 10 ? 10 : 0;
 						// Frames are spread over the time after the first 10 seconds, e.g. a 130 s
 						// video with count 4 gives an interval of 30 s and frames at 10, 40, 70
-						// and 100 s. A count of zero throws inside the try and ends as a failure.
+						// and 100 s; a video of 10 s or less is spread from its start. A count of
+						// zero throws inside the try and ends as a failure.
 						double interval = (mediaPlayer.NaturalDuration.TimeSpan.TotalSeconds - offset)/count;
 						var videoInfo = new VideoInfo();
 						videoInfo.Duration = mediaPlayer.NaturalDuration.TimeSpan;
