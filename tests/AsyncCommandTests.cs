@@ -77,21 +77,28 @@ namespace Galmeria.VideoFrameExplorer.Tests
             Assert.Equal(50, combineCommand.ProgressPercentage);
         }
 
-        [Fact]
-        public void EventProgressRaisesTheReportedValueThroughItsContext()
+        /// <summary>
+        /// Makes the progress object on this thread while context is its current one.
+        /// </summary>
+        private static EventProgress<int> MakeProgressOn(SynchronizationContext context)
         {
-            var context = new CountingContext();
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
-            EventProgress<int> progress;
             try
             {
-                progress = new EventProgress<int>();
+                return new EventProgress<int>();
             }
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
             }
+        }
+
+        [Fact]
+        public void EventProgressRaisesTheReportedValueThroughItsContext()
+        {
+            var context = new CountingContext();
+            EventProgress<int> progress = MakeProgressOn(context);
 
             var raised = new ManualResetEvent(false);
             int reported = 0;
@@ -106,6 +113,19 @@ namespace Galmeria.VideoFrameExplorer.Tests
             Assert.True(raised.WaitOne(5000));
             Assert.Equal(42, reported);
             Assert.Equal(1, context.PostCount);
+        }
+
+        [Fact]
+        public void EventProgressMadeWithoutAContextRaisesOnThePool()
+        {
+            EventProgress<int> progress = MakeProgressOn(null);
+
+            var raised = new ManualResetEvent(false);
+            progress.ProgressChanged += (s, e) => raised.Set();
+
+            ((IProgress<int>)progress).Report(1);
+
+            Assert.True(raised.WaitOne(5000));
         }
 
         [Fact]

@@ -15,9 +15,9 @@ namespace Galmeria.VideoFrameExplorer.DotNet45
 
         public EventProgress()
         {
-            // Must be constructed on the thread whose context should raise events. Throws
-            // InvalidOperationException when that thread has no SynchronizationContext.
-            _taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+            // Must be constructed on the thread whose context should raise events. When that
+            // thread has no SynchronizationContext, events are raised on the default scheduler.
+            _taskScheduler = SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
         }
 
         public event EventHandler<EventArgs<T>> ProgressChanged

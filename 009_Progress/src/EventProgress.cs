@@ -15,8 +15,9 @@ namespace Progress
         /// <summary>Initializes the progress event.</summary>
         public EventProgress()
         {
-            // Store the current synchronization context.
-            ts = TaskScheduler.FromCurrentSynchronizationContext();
+            // Store the current synchronization context; a thread without one raises the events
+            // on the default scheduler.
+            ts = SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
         }
 
         private EventHandler<EventArgs<T>> progressChanged; 
