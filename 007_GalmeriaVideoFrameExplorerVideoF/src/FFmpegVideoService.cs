@@ -117,6 +117,7 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 
 				if (process.ExitCode != 0)
 				{
+					process.Close();
 					throw new Exception(lastErrorLine);
 				}
 
@@ -212,11 +213,11 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 			{
 				string dur = m.Groups[1].Value;
 				string[] arrDur = dur.Split(new char[] { ':', '.' });
-				// Duration is set only for the four-part form hours:minutes:seconds.fraction; any
-				// other form leaves it at its default.
+				// Duration is set only for the four-part form hours:minutes:seconds.fraction, the
+				// fraction in hundredths of a second; any other form leaves it at its default.
 				if (arrDur.Length == 4)
 				{
-					retInfo.Duration = new TimeSpan(0, Convert.ToInt16(arrDur[0]), Convert.ToInt16(arrDur[1]), Convert.ToInt16(arrDur[2]), Convert.ToInt16(arrDur[3]));
+					retInfo.Duration = new TimeSpan(0, Convert.ToInt16(arrDur[0]), Convert.ToInt16(arrDur[1]), Convert.ToInt16(arrDur[2]), Convert.ToInt16(arrDur[3]) * 10);
 				}
 			}
 
