@@ -125,10 +125,12 @@ namespace Galmeria.VideoFrameExplorer.CustomControls
 
         private void sizeButton_Unchecked(object sender, RoutedEventArgs e)
         {
-            // popup_Closed is detached for this close, so closing from the button does not run it.
+            // popup_Closed is detached for this close, so closing from the button does not run it;
+            // the property is cleared here instead.
             popup.Closed -= new EventHandler(popup_Closed);
             popup.IsOpen = false;
             popup.Closed += new EventHandler(popup_Closed);
+            IsZoomPanelOpen = false;
         }
 
         private void popup_MouseMove(object sender, MouseEventArgs e)

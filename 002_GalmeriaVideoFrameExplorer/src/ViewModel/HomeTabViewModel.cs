@@ -149,6 +149,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
             {
                 ThumbnailImage = thumbnailGeneratingCommand.ThumbnailImage;
                 lastGeneratedThumbnailParams.SaveParams();
+                RefreshCommand.RaiseCanExecuteChanged();
             }
         }
 

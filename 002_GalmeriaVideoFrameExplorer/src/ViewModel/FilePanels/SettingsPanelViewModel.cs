@@ -225,6 +225,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel.FilePanels
             RaisePropertyChanged(() => RowCount);
             RaisePropertyChanged(() => ColumnCount);
             RaisePropertyChanged(() => ImageWidth);
+            RaisePropertyChanged(() => ShowFacebookAds);
         }
 
         public DelegateCommand RestoreDefaultCommand { get; private set; }
