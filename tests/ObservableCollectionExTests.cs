@@ -22,7 +22,7 @@ namespace Galmeria.VideoFrameExplorer.Tests
         {
             var frames = new ObservableCollectionEx<Frame>();
             int changes = 0;
-            frames.CollectionOrElemenetChanged += () => changes++;
+            frames.CollectionOrElementChanged += () => changes++;
             var removed = new Frame();
             var cleared = new Frame();
 

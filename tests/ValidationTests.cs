@@ -11,10 +11,10 @@ namespace Galmeria.VideoFrameExplorer.Tests
         public ValidationTests()
         {
             // Registered as the New, Home and Settings view models register them.
-            validator.RegistrRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
-            validator.RegistrRule(() => RowCount, ValidationRule.GetRowsValidation);
-            validator.RegistrRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
-            validator.RegistrRule(() => FilePath, ValidationRule.GetFilePathValidation);
+            validator.RegisterRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
+            validator.RegisterRule(() => RowCount, ValidationRule.GetRowsValidation);
+            validator.RegisterRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
+            validator.RegisterRule(() => FilePath, ValidationRule.GetFilePathValidation);
         }
 
         public int ImageWidth { get; set; }

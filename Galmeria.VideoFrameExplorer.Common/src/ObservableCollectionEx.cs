@@ -13,7 +13,7 @@ namespace Galmeria.VideoFrameExplorer.Common
         /// <summary>
         /// Raised after every collection change and every property change of an item in it.
         /// </summary>
-        public event Action CollectionOrElemenetChanged;
+        public event Action CollectionOrElementChanged;
 
         protected override void InsertItem(int index, T item)
         {
@@ -40,19 +40,19 @@ namespace Galmeria.VideoFrameExplorer.Common
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             base.OnCollectionChanged(e);
-            RaiseCollectionOrElemenetChanged();
+            RaiseCollectionOrElementChanged();
         }
 
         private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            RaiseCollectionOrElemenetChanged();
+            RaiseCollectionOrElementChanged();
         }
 
-        private void RaiseCollectionOrElemenetChanged()
+        private void RaiseCollectionOrElementChanged()
         {
-            if (CollectionOrElemenetChanged != null)
+            if (CollectionOrElementChanged != null)
             {
-                CollectionOrElemenetChanged();
+                CollectionOrElementChanged();
             }
         }
     }

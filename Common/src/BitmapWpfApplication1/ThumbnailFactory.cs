@@ -29,11 +29,11 @@ namespace BitmapWpfApplication1
         /// Throws when the thumbnail has no frames, because the first frame sets the cell size for
         /// every frame.
         /// </summary>
-        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int witdthImageCount)
+        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int widthImageCount)
         {
             if (thumbnail.Frames.Count <= 0)
                 throw new Exception("There are no images");
-            var thumbnailDraft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, witdthImageCount);
+            var thumbnailDraft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, widthImageCount);
             return ImageFactory.GetImage(thumbnailDraft);
         }
 
@@ -286,10 +286,10 @@ namespace BitmapWpfApplication1
         private static class DraftFactory
         {
             /// <summary>
-            /// Lays frames out row by row with witdthImageCount per row, starting below a 95 px
+            /// Lays frames out row by row with widthImageCount per row, starting below a 95 px
             /// header that holds the file info.
             /// </summary>
-            public static Draft GetDraft(Thumbnail thumbnail, int imageWidth, int imageHeight, int witdthImageCount)
+            public static Draft GetDraft(Thumbnail thumbnail, int imageWidth, int imageHeight, int widthImageCount)
             {
                 Draft thumbnailDraft = new Draft();
                 // Every cell uses the first frame's proportions, so frames of another aspect ratio
@@ -303,9 +303,9 @@ namespace BitmapWpfApplication1
                 for (int i = 0; i < frameDrafts.Count; i++)
                 {
                     var frameDraft = frameDrafts[i];
-                    // A new row starts after every witdthImageCount frames. With 3 per row, frames
+                    // A new row starts after every widthImageCount frames. With 3 per row, frames
                     // 3 and 6 go back to the left border.
-                    if (i != 0 && i % witdthImageCount == 0)
+                    if (i != 0 && i % widthImageCount == 0)
                     {
                         left = FromBorder;
                         top += imageSize.Height + BetweenImages;
@@ -324,9 +324,9 @@ namespace BitmapWpfApplication1
                 thumbnailDraft.ImageHeight = imageSize.Height;
                 // Width covers the borders, the gaps and the cells. For 3 cells of 200 px: 2 * 10
                 // + 20 + 600 = 640.
-                thumbnailDraft.Width = (witdthImageCount - 1) * 10 + 2 * FromBorder + (int)(witdthImageCount * imageSize.Width);
+                thumbnailDraft.Width = (widthImageCount - 1) * 10 + 2 * FromBorder + (int)(widthImageCount * imageSize.Width);
                 // The row count rounds up, so 7 frames with 3 per row need 3 rows.
-                var imagesHeight = (int)Math.Ceiling((double)thumbnailDraft.FrameDrafts.Count / witdthImageCount);
+                var imagesHeight = (int)Math.Ceiling((double)thumbnailDraft.FrameDrafts.Count / widthImageCount);
                 // 85 plus the top border gives the 95 px header offset used for the first row. The
                 // hard-coded 10 matches BetweenImages.
                 thumbnailDraft.Height = 85 + (imagesHeight - 1) * 10 + FromBorder * 2 + (int)(imagesHeight * imageSize.Height);

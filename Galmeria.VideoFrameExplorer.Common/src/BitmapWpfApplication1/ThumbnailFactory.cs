@@ -28,14 +28,14 @@ namespace BitmapWpfApplication1
         /// Throws when there are no frames, because layout takes its aspect ratio from the first
         /// frame.
         /// </summary>
-        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int witdthImageCount)
+        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int widthImageCount)
         {
             if (thumbnail.Frames.Count <= 0)
             {
                 throw new Exception("There are no images");
             }
 
-            Draft draft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, witdthImageCount);
+            Draft draft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, widthImageCount);
             return ImageFactory.GetImage(draft);
         }
 
@@ -43,15 +43,15 @@ namespace BitmapWpfApplication1
         /// Same as the overload above but reports each stage; the result is frozen so it can be
         /// handed from the worker thread to the UI thread.
         /// </summary>
-        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int witdthImageCount, IProgress<GeneratingThumbnailAsyncProgress> progress)
+        public static BitmapSource GetThumbnailImage(Thumbnail thumbnail, int imageWidth, int imageHeight, int widthImageCount, IProgress<GeneratingThumbnailAsyncProgress> progress)
         {
             if (thumbnail.Frames.Count <= 0)
             {
                 throw new Exception("There are no images");
             }
 
-            progress.Report(GeneratingThumbnailAsyncProgress.MakeCalulation);
-            Draft draft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, witdthImageCount);
+            progress.Report(GeneratingThumbnailAsyncProgress.MakeCalculation);
+            Draft draft = DraftFactory.GetDraft(thumbnail, imageWidth, imageHeight, widthImageCount);
             var image = ImageFactory.GetImage(draft, progress);
 
             image.Freeze();
@@ -104,8 +104,8 @@ namespace BitmapWpfApplication1
             /// <param name="thumbnail">Список изображений</param>
             /// <param name="imageWidth">Ширина изображения</param>
             /// <param name="imageHeight">Высота изображения</param>
-            /// <param name="witdthImageCount">Количество изображений в ширину</param>
-            public static Draft GetDraft(Thumbnail thumbnail, int imageWidth, int imageHeight, int witdthImageCount)
+            /// <param name="widthImageCount">Количество изображений в ширину</param>
+            public static Draft GetDraft(Thumbnail thumbnail, int imageWidth, int imageHeight, int widthImageCount)
             {
                 Draft draft = new Draft();
 
@@ -121,9 +121,9 @@ namespace BitmapWpfApplication1
                 {
                     FrameDraft frameDraft = frameDrafts[i];
 
-                    // Wraps to a new row after every witdthImageCount frames; a count of zero
+                    // Wraps to a new row after every widthImageCount frames; a count of zero
                     // divides by zero here.
-                    if (i != 0 && i % witdthImageCount == 0)
+                    if (i != 0 && i % widthImageCount == 0)
                     {
                         xBorder = FromBorder;
                         yBorder += imageSize.Height + BetweenImages;
@@ -142,8 +142,8 @@ namespace BitmapWpfApplication1
                 }
 
                 // Example: 4 columns of width 200 gives 3*9 + 2*9 + 800 = 845.
-                draft.Width = (witdthImageCount - 1) * BetweenImages + 2 * FromBorder + (int)(witdthImageCount * imageSize.Width);
-                int heightImageCount = (int)Math.Ceiling(draft.FrameDrafts.Count / (double)witdthImageCount);
+                draft.Width = (widthImageCount - 1) * BetweenImages + 2 * FromBorder + (int)(widthImageCount * imageSize.Width);
+                int heightImageCount = (int)Math.Ceiling(draft.FrameDrafts.Count / (double)widthImageCount);
                 // 85 reserves the header; with a 94 start and FromBorder 9 the last row ends
                 // exactly at the bottom border.
                 draft.Height = 85 + (heightImageCount - 1) * BetweenImages + 2 * FromBorder + (int)(heightImageCount * imageSize.Height);

@@ -21,7 +21,7 @@ namespace Galmeria.VideoFrameExplorer.Common.Thumbnails
             return string.Format("Generating Thumbnail: {0}", text);
         }
 
-        public static GeneratingThumbnailAsyncProgress MakeCalulation
+        public static GeneratingThumbnailAsyncProgress MakeCalculation
         {
             // Percentages step by 20 from 0 to 100 and assume the stages run in this order.
             get { return new GeneratingThumbnailAsyncProgress(0, GetProgressText("Make Calculations")); }

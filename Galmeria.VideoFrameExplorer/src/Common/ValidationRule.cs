@@ -43,8 +43,8 @@ namespace Galmeria.VideoFrameExplorer.Common
         {
             return new ValidationRule("Column count should be between 1 and 30", () =>
             {
-                int rows = getColumns();
-                return rows >= 1 && rows <= 30;
+                int columns = getColumns();
+                return columns >= 1 && columns <= 30;
             });
         }
 

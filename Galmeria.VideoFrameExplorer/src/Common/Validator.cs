@@ -18,7 +18,7 @@ namespace Galmeria.VideoFrameExplorer.Common
 
         #endregion
 
-        #region Konstructor
+        #region Constructor
 
         public Validator()
         {
@@ -34,7 +34,7 @@ namespace Galmeria.VideoFrameExplorer.Common
         /// The getter is compiled once and the rule reads the current value through it. Registering
         /// the same property twice throws ArgumentException.
         /// </summary>
-        public void RegistrRule<T>(Expression<Func<T>> propertyExpression, Func<Func<T>, ValidationRule> ValidationFactoryMethod)
+        public void RegisterRule<T>(Expression<Func<T>> propertyExpression, Func<Func<T>, ValidationRule> ValidationFactoryMethod)
         {
             Func<T> property = propertyExpression.Compile();
             
@@ -59,9 +59,9 @@ namespace Galmeria.VideoFrameExplorer.Common
             
             // Throws KeyNotFoundException when no rule was registered for the property.
             ValidationRule validationRule = ValidationRules[property];
-            bool WasValidationSuccesful = validationRule.CheckRule();
+            bool wasValidationSuccessful = validationRule.CheckRule();
 
-            if (!WasValidationSuccesful)
+            if (!wasValidationSuccessful)
             {
                 // The old entry is removed so that Add does not throw on a duplicate key and the
                 // message is replaced.
@@ -77,7 +77,7 @@ namespace Galmeria.VideoFrameExplorer.Common
                 RemoveFailedValidation(property);
             }
 
-            return WasValidationSuccesful;
+            return wasValidationSuccessful;
         }
 
         public void RemoveFailedValidation(string property)

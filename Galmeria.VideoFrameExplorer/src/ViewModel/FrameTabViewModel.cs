@@ -42,7 +42,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
 
             // Element-level changes such as IsSelected toggles must requery commands; a plain
             // collection change alone would not.
-            Frames.CollectionOrElemenetChanged += Frames_CollectionChanged;
+            Frames.CollectionOrElementChanged += Frames_CollectionChanged;
 
             Frames.CollectionChanged += Frames_CollectionChanged;
         }

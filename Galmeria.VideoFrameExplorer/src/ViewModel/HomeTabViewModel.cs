@@ -29,7 +29,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
 
         #endregion
 
-        #region Kostructor
+        #region Constructor
 
         /// <summary>
         /// The snapshot is taken from the imported data, so Refresh starts disabled until width or
@@ -47,8 +47,8 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
 
             // Rules must be registered before any setter runs, because Validate throws for a
             // property without a rule.
-            validator.RegistrRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
-            validator.RegistrRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
+            validator.RegisterRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
+            validator.RegisterRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
         }
 
         #endregion

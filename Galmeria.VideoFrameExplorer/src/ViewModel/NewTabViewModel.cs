@@ -32,12 +32,12 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
             // selected.
             this.thumbnailData.InitFromSettings();
 
-            validator.RegistrRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
-            validator.RegistrRule(() => RowCount, ValidationRule.GetRowsValidation);
-            validator.RegistrRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
+            validator.RegisterRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
+            validator.RegisterRule(() => RowCount, ValidationRule.GetRowsValidation);
+            validator.RegisterRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
             // Validates the getter's result, which substitutes a placeholder for an empty path, so
             // File.Exists checks that text.
-            validator.RegistrRule(() => FilePath, ValidationRule.GetFilePathValidation);
+            validator.RegisterRule(() => FilePath, ValidationRule.GetFilePathValidation);
         }
 
         #region Commands

@@ -28,15 +28,15 @@ namespace Galmeria.VideoFrameExplorer.ViewModel.FilePanels
             // ChangesWereMade, which raises CanExecuteChanged on OkCommand and CancelCommand.
             RestoreDefaultCommand = new DelegateCommand(RestoreDefault);
             OkCommand = new DelegateCommand(Ok, CanOk);
-            CancelCommand = new DelegateCommand(Cancel, CanCanel);
+            CancelCommand = new DelegateCommand(Cancel, CanCancel);
             ExportCommand = new DelegateCommand(Export);
             ImportCommand = new DelegateCommand(Import);
 
             // Each rule reads the property through the lambda, so validation always checks the
             // current value, not the one held at registration.
-            validator.RegistrRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
-            validator.RegistrRule(() => RowCount, ValidationRule.GetRowsValidation);
-            validator.RegistrRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
+            validator.RegisterRule(() => ImageWidth, ValidationRule.GetImageWidthValidation);
+            validator.RegisterRule(() => RowCount, ValidationRule.GetRowsValidation);
+            validator.RegisterRule(() => ColumnCount, ValidationRule.GetColumnsValidation);
 
             // Loads straight into the backing fields, so construction leaves the panel unchanged
             // and Ok and Cancel disabled.
@@ -70,7 +70,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel.FilePanels
             return !validator.WasAnyValidationFailed() && wasAnyChangesMade;
         }
 
-        private bool CanCanel()
+        private bool CanCancel()
         {
             return wasAnyChangesMade;
         }
