@@ -44,8 +44,7 @@ namespace Galmeria.DotNetExtras.IO
         {
             // Directory.GetParent returns null for a root such as "C:\", so reading FullName then
             // throws NullReferenceException.
-            DirectoryInfo info = Directory.GetParent(path);
-            return info.FullName;
+            return Directory.GetParent(path).FullName;
         }
 
         /// <summary>

@@ -49,10 +49,10 @@ namespace Galmeria.VideoFrameExplorer.CustomControls
         /// </summary>
         public CustomPopupPlacement[] PlacePopup(Size popupSize, Size targetSize, Point offset)
         {
-            CustomPopupPlacement placement1 =
-                new CustomPopupPlacement(new Point(0, -targetSize.Height - 5), PopupPrimaryAxis.Vertical);
-
-            return new CustomPopupPlacement[] { placement1 };
+            return new CustomPopupPlacement[]
+            {
+                new CustomPopupPlacement(new Point(0, -targetSize.Height - 5), PopupPrimaryAxis.Vertical)
+            };
         }
 
         private void popup_Opened(object sender, EventArgs e)

@@ -179,16 +179,7 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 
 		public VideoInfo GetVideoInfo(string filePath)
 		{
-			FFmpegVideoService.VideoFile inputFile = null;
-
-			try
-			{
-				inputFile = new VideoFile(filePath);				
-			}
-			catch (Exception ex)
-			{
-				throw ex;
-			}
+			VideoFile inputFile = new VideoFile(filePath);
 
 			VideoInfo retInfo = GetVideoInfo(inputFile);
 			retInfo.FilePath = inputFile.Path;

@@ -27,7 +27,7 @@ namespace Common
             // switches to the completion text once the single report bumps it to 2.
             this.processedCount = 1;
             UpdateProgressText();
-            this.PercentText = 0 + "%";
+            this.PercentText = "0%";
             progress.ProgressChanged += (s, e1) =>
             {
                 processedCount++;

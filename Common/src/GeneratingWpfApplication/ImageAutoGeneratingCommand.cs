@@ -38,7 +38,7 @@ namespace GeneratingWpfApplication
             // last report it exceeds count and shows completion.
             this.processedCount = 1;
             UpdateProgressText();
-            this.PercentText = 0 + "%";
+            this.PercentText = "0%";
             progress.ProgressChanged += (s, e1) =>
             {
                 processedCount++;

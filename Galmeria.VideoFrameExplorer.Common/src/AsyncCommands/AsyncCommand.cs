@@ -67,8 +67,7 @@ namespace Galmeria.VideoFrameExplorer.Common.AsyncCommands
 
         private void NotifyPropertyChanged(String info)
         {
-            var eProperty = PropertyChanged;
-            eProperty?.Invoke(this, new PropertyChangedEventArgs(info));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(info));
         }
     }
 }

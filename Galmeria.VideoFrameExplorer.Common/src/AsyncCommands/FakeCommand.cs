@@ -15,15 +15,15 @@ namespace Galmeria.VideoFrameExplorer.Common.AsyncCommands
 
         public override void Execute(CancellationTokenSource tokenSource)
         {
-            this.ProgressText = string.Format("Generating Thumbnail: Creating Empty Bitmap");
+            this.ProgressText = "Generating Thumbnail: Creating Empty Bitmap";
             Thread.Sleep(1000);
             this.UpdatePercent(25);
 
-            this.ProgressText = string.Format("Generating Thumbnail: Drawing Frames");
+            this.ProgressText = "Generating Thumbnail: Drawing Frames";
             Thread.Sleep(1000);
             this.UpdatePercent(50);
 
-            this.ProgressText = string.Format("Generating Thumbnail: Drawing Text");
+            this.ProgressText = "Generating Thumbnail: Drawing Text";
             Thread.Sleep(1000);
             this.UpdatePercent(100);
 

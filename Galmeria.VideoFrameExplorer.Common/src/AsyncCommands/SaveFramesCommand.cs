@@ -33,16 +33,13 @@ namespace Galmeria.VideoFrameExplorer.Common.AsyncCommands {
 				// Files are named by list position, not by frame time, so "Frame 0.png" is the
 				// first frame in the list. Existing files with the same name are handled by
 				// SaveAsPNG.
-				string filePath = this.directoryPath.CombineAsPath(new string[] {
-					"Frame " + i.ToString() + ".png"
-				});
+				string filePath = this.directoryPath.CombineAsPath("Frame " + i + ".png");
 				this.frames[i].SaveAsPNG(filePath);
 				this.processedCount++;
 				this.UpdateProgressText();
 				// Integer math on (i + 1) keeps the last step at exactly 100, e.g. 3 frames give
 				// 33, 66, 100. An empty list never enters the loop.
-				int progressPercentage = (i + 1) * 100 / this.count;
-				base.ProgressPercentage = progressPercentage;
+				base.ProgressPercentage = (i + 1) * 100 / this.count;
 			}
 		}
 	}

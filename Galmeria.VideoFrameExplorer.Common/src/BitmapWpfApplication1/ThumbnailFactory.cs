@@ -167,11 +167,9 @@ namespace BitmapWpfApplication1
             /// </summary>
             public static Rect GetTextRect(FrameDraft draft, double textWidth)
             {
-                double width = textWidth;
                 double height = TimeFontSize - 1;
-                Point lb = draft.LeftBottom;
 
-                return new Rect(lb.X - width, draft.LeftBottom.Y - height, width, height);
+                return new Rect(draft.LeftBottom.X - textWidth, draft.LeftBottom.Y - height, textWidth, height);
             }
 
             private static BitmapSource ResizeImage(BitmapImage bitmapImage)

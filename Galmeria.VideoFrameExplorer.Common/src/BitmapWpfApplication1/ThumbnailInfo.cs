@@ -24,10 +24,9 @@ namespace BitmapWpfApplication1
 
             // Reads the length from disk, so the file must exist at construction.
             var fileInfo = new System.IO.FileInfo(path);            
-            var dns = DigitalInfoSize.FromBytes(fileInfo.Length);
-            string val = dns.ToMegabytes().ToString();
+            var size = DigitalInfoSize.FromBytes(fileInfo.Length);
             // Shows megabytes first, then the size's own text form in brackets.
-            FileSize = string.Format("{0} ({1})", val.ToString(), dns.ToString());
+            FileSize = string.Format("{0} ({1})", size.ToMegabytes().ToString(), size.ToString());
 
             // The hh format keeps only hours below a day, so a 25 hour video shows as 01:00:00.
             Duration = videoInfo.Duration.ToString(@"hh\:mm\:ss");

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using Galmeria.VideoFrameExplorer.Common;
-using Micro = BitmapWpfApplication1;
+using BitmapWpfApplication1;
 using System.ComponentModel;
 using Microsoft.Practices.Prism.Commands;
 using Galmeria.VideoFrameExplorer.Common.Thumbnails;
@@ -216,18 +216,18 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
 
             // Lazy defers building the thumbnail until the frame command has run, so Frames and
             // VideoInfo are filled by then.
-            ThumbnailGeneratingCommand thumbnailGeneratingCommand = new ThumbnailGeneratingCommand(new Lazy<Micro.Thumbnail>(() =>
+            ThumbnailGeneratingCommand thumbnailGeneratingCommand = new ThumbnailGeneratingCommand(new Lazy<Thumbnail>(() =>
             {
-                Micro.Thumbnail thumbnail = new Micro.Thumbnail();
+                Thumbnail thumbnail = new Thumbnail();
                 thumbnail.Frames.AddRange(thumbnailData.Frames);
 
-                thumbnail.Info = new Micro.ThumbnailInfo(thumbnailData.FilePath, generatingFrameCommand.VideoInfo, thumbnailData.Advertisement);
+                thumbnail.Info = new ThumbnailInfo(thumbnailData.FilePath, generatingFrameCommand.VideoInfo, thumbnailData.Advertisement);
 
                 return thumbnail;
             }), ImageWidth, 300, ColumnCount);
 
             // The frame command runs first because the thumbnail command reads its results.
-            Common.AsyncCommands.CombineCommand combineCommand = new CombineCommand(new AsyncCommand[] { generatingFrameCommand, thumbnailGeneratingCommand });
+            CombineCommand combineCommand = new CombineCommand(new AsyncCommand[] { generatingFrameCommand, thumbnailGeneratingCommand });
 
             // True only when the progress dialog closed with OK; cancel and fault skip both the
             // VideoInfo update and the callback.
