@@ -198,8 +198,8 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 			retInfo.RawInfo = strOutput;
 
 			//Get the duration of the video
-			Regex reDuration = new Regex("[D|d]uration:.((\\d|:|\\.)*)");
-			Match m = reDuration.Match(retInfo.RawInfo);
+			Regex regex = new Regex("[D|d]uration:.((\\d|:|\\.)*)");
+			Match m = regex.Match(retInfo.RawInfo);
 			if (m.Success)
 			{
 				string dur = m.Groups[1].Value;
@@ -213,8 +213,8 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 			}
 
 			//Get the bit rate
-			reDuration = new Regex("[B|b]itrate:.((\\d|:)*)");
-			m = reDuration.Match(retInfo.RawInfo);
+			regex = new Regex("[B|b]itrate:.((\\d|:)*)");
+			m = regex.Match(retInfo.RawInfo);
 			Double dBitrate = 0;
 			if (m.Success)
 			{
@@ -224,24 +224,24 @@ namespace Galmeria.VideoFrameExplorer.Video.FFmpeg
 			retInfo.BitRate = dBitrate;
 
 			//Get the Audio Format
-			reDuration = new Regex("[A|a]udio:.*");
-			m = reDuration.Match(retInfo.RawInfo);
+			regex = new Regex("[A|a]udio:.*");
+			m = regex.Match(retInfo.RawInfo);
 			if (m.Success)
 			{
 				retInfo.AudioFormat = m.Value;
 			}
 
 			//Get the Video Format
-			reDuration = new Regex("[V|v]ideo:.*");
-			m = reDuration.Match(retInfo.RawInfo);
+			regex = new Regex("[V|v]ideo:.*");
+			m = regex.Match(retInfo.RawInfo);
 			if (m.Success)
 			{
 				retInfo.VideoFormat = m.Value;
 			}
 
 			//get the dimensions of the video
-			reDuration = new Regex(@"(\d{2,4})x(\d{2,4})");
-			m = reDuration.Match(retInfo.RawInfo);
+			regex = new Regex(@"(\d{2,4})x(\d{2,4})");
+			m = regex.Match(retInfo.RawInfo);
 			if (m.Success)
 			{
 				Int32 width = 0;

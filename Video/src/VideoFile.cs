@@ -20,7 +20,7 @@ namespace Video
 		public void GetThumbnail(TimeSpan timeSpan, IProgress<ExtractFrameAsyncProgress> progress)
 		{
 			var context = new MediaData { MediaUri = new Uri(this.filePath), TimeSpan = timeSpan, Progress = progress };
-			var thread = new Thread(GetMediaDurationThreadStart);
+			var thread = new Thread(GetThumbnailThreadStart);
 			// Polls every 100 ms and blocks the calling thread for up to 30 seconds.
 			DateTime whenToTimeOut = DateTime.Now.Add(maxTimeToWait);
 			thread.Start(context);
@@ -62,13 +62,13 @@ namespace Video
 		/// Runs on its own thread and reports a single frame at the requested time with 100
 		/// percent.
 		/// </summary>
-		private static void GetMediaDurationThreadStart(object context2)
+		private static void GetThumbnailThreadStart(object context)
 		{
-			var mediaData = (MediaData)context2;
+			var mediaData = (MediaData)context;
 			var mediaPlayer = new MediaPlayer { Volume = 0, ScrubbingEnabled = true };
 			// Failure is also set for any exception while grabbing the frame, including one thrown
 			// by the progress handler.
-			mediaPlayer.MediaOpened += (object e, EventArgs t) =>
+			mediaPlayer.MediaOpened += (object sender, EventArgs args) =>
 				{
 					try
 					{
@@ -121,7 +121,7 @@ namespace Video
 		public VideoInfo GetAutomaticThumbnails(int count, IProgress<ExtractFrameAsyncProgress> progress)
 		{
 			var context = new AutoMediaData { MediaUri = new Uri(this.filePath), Count = count, Progress = progress };
-			var thread = new Thread(GetMediaDurationThreadStart2);
+			var thread = new Thread(GetAutomaticThumbnailsThreadStart);
 			DateTime whenToTimeOut = DateTime.Now.Add(maxTimeToWait);
 			thread.Start(context);
 			while (!context.Done && DateTime.Now < whenToTimeOut)
@@ -141,11 +141,11 @@ namespace Video
 			public VideoInfo VideoInfo { get; set; }
 		}
 
-		private static void GetMediaDurationThreadStart2(object context2)
+		private static void GetAutomaticThumbnailsThreadStart(object context)
 		{
-			var mediaData = (AutoMediaData)context2;
+			var mediaData = (AutoMediaData)context;
 			var mediaPlayer = new MediaPlayer { Volume = 0, ScrubbingEnabled = true };
-			mediaPlayer.MediaOpened += (object e, EventArgs t) =>
+			mediaPlayer.MediaOpened += (object sender, EventArgs args) =>
 				{
 					try
 					{

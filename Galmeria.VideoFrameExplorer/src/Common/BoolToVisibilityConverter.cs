@@ -4,7 +4,7 @@ using System.Windows.Data;
 
 namespace Galmeria.VideoFrameExplorer.Common
 {
-    [ValueConversion(typeof(string), typeof(string))]
+    [ValueConversion(typeof(bool), typeof(Visibility))]
     public class BoolToVisibilityConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -42,7 +42,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
 
             // Element-level changes such as IsSelected toggles must requery commands; a plain
             // collection change alone would not.
-            Frames.CollectionOrElementChanged += Frames_CollectionChanged;
+            Frames.CollectionOrElementChanged += Frames_CollectionOrElementChanged;
 
             Frames.CollectionChanged += Frames_CollectionChanged;
         }
@@ -55,7 +55,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
                 thumbnailData.NeedRefresh = true;
         }
 
-        void Frames_CollectionChanged()
+        void Frames_CollectionOrElementChanged()
         {
             SaveCommand.RaiseCanExecuteChanged();
             DeleteCommand.RaiseCanExecuteChanged();
