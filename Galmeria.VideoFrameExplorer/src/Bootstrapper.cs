@@ -1,5 +1,6 @@
 using Galmeria.DotNetExtras.IO;
 using Galmeria.DotNetExtras.WPF.MefDialogService;
+using Galmeria.VideoFrameExplorer.Common;
 using Galmeria.VideoFrameExplorer.Common.Providers.Interfaces;
 using Galmeria.VideoFrameExplorer.Common.ViewService;
 using Galmeria.VideoFrameExplorer.Video;
@@ -50,7 +51,7 @@ namespace Galmeria.VideoFrameExplorer
 
             // The view instance comes from the shell, so the "FileTab" contract can be satisfied
             // only after this point.
-            AttributedModelServices.ComposeExportedValue(Container, "FileTab", (IFileTabView)shell.FileTab);
+            AttributedModelServices.ComposeExportedValue(Container, ViewNames.FileTab, (IFileTabView)shell.FileTab);
 
             return shell;
         }

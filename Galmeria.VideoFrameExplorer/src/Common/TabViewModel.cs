@@ -82,7 +82,7 @@ namespace Galmeria.VideoFrameExplorer.Common
             // satisfied here before use.
             AttributedModelServices.SatisfyImportsOnce(CompositionService, progressViewModel);
 
-            return progressViewModel.ViewService.ShowDialog("ProgressDialog", progressViewModel) == ViewModelDialogResult.OK;
+            return progressViewModel.ViewService.ShowDialog(ViewNames.ProgressDialog, progressViewModel) == ViewModelDialogResult.OK;
         }
 
         private void New()

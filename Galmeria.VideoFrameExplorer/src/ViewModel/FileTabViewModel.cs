@@ -29,10 +29,8 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
             this.panelViewFactory = panelViewFactory;
             this.fileTabViewfactory = fileTabViewfactory;
 
-            // The panel names here must match the strings compared in IsSettingsPanelSelected and
-            // IsAboutPanelSelected, or neither flag becomes true.
-            this.SettingsSelectCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => this.ChangeTab("SettingsPanelControl"));
-            this.AboutSelectCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => this.ChangeTab("AboutPanelControl"));
+            this.SettingsSelectCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => this.ChangeTab(ViewNames.SettingsPanelControl));
+            this.AboutSelectCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(() => this.ChangeTab(ViewNames.AboutPanelControl));
             this.ExitCommand = new Microsoft.Practices.Prism.Commands.DelegateCommand(Exit);
         }
 
@@ -46,10 +44,10 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
             // The view must exist before ChangeTab runs, since ChangeTab writes
             // fileTabView.CurrentPanelView; calling a command before OnInit would dereference a
             // null view.
-            this.fileTabView = this.fileTabViewfactory.GetView("FileTab");
+            this.fileTabView = this.fileTabViewfactory.GetView(ViewNames.FileTab);
             // The settings panel is shown first; before this runs currentTabViewName is null and
             // both selection flags are false.
-            this.ChangeTab("SettingsPanelControl");
+            this.ChangeTab(ViewNames.SettingsPanelControl);
         }
 
         private void ChangeTab(string panelViewName)
@@ -88,12 +86,12 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
         /// <summary>
         /// Gets the IsSettingsPanelSelected.
         /// </summary>
-        public bool IsSettingsPanelSelected { get { return this.currentTabViewName == "SettingsPanelControl"; } }
+        public bool IsSettingsPanelSelected { get { return this.currentTabViewName == ViewNames.SettingsPanelControl; } }
 
         /// <summary>
         /// Gets the IsAboutPanelSelected.
         /// </summary>
-        public bool IsAboutPanelSelected { get { return this.currentTabViewName == "AboutPanelControl"; } }
+        public bool IsAboutPanelSelected { get { return this.currentTabViewName == ViewNames.AboutPanelControl; } }
 
         private void Exit()
         {

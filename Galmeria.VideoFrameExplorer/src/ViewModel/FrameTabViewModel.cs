@@ -200,7 +200,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
         {
             var extractFrameViewModel = new ExtractFrameViewModel();
 
-            if (ViewService.ShowDialog("ExtractFrameDialog", extractFrameViewModel) == ViewModelDialogResult.OK)
+            if (ViewService.ShowDialog(ViewNames.ExtractFrameDialog, extractFrameViewModel) == ViewModelDialogResult.OK)
             {
                 // OK clears existing frames before extraction; Cancel keeps them and new frames
                 // are added alongside.

@@ -70,7 +70,7 @@ namespace Galmeria.VideoFrameExplorer.ViewModel
             {
                 var facebookGroupViewModel = new CompositionContainer(CompositionService).GetExportedValue<Dialogs.FacebookGroupViewModel>();
 
-                ViewService.ShowDialog("FacebookGroupDialog", facebookGroupViewModel);
+                ViewService.ShowDialog(ViewNames.FacebookGroupDialog, facebookGroupViewModel);
             }
 
             // A one-shot 1 ms timer defers opening the file dialog until after Loaded returns, so

@@ -1,13 +1,14 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using Galmeria.DotNetExtras.WPF.MefDialogService;
+using Galmeria.VideoFrameExplorer.Common;
 
 namespace Galmeria.VideoFrameExplorer.View.Dialogs
 {
     /// <summary>
     /// Interaction logic for ExtractFrameDialog.xaml
     /// </summary>
-    [ExportView("ExtractFrameDialog")]
+    [ExportView(ViewNames.ExtractFrameDialog)]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ExtractFrameDialog : Window
     {

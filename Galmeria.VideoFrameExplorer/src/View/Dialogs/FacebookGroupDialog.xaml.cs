@@ -1,13 +1,14 @@
 using System.Windows;
 using System.ComponentModel.Composition;
 using Galmeria.DotNetExtras.WPF.MefDialogService;
+using Galmeria.VideoFrameExplorer.Common;
 
 namespace Galmeria.VideoFrameExplorer.View.Dialogs
 {
     /// <summary>
     /// Interaction logic for FacebookGroupDialog.xaml
     /// </summary>
-    [ExportView("FacebookGroupDialog")]
+    [ExportView(ViewNames.FacebookGroupDialog)]
     [Export]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class FacebookGroupDialog : Window

@@ -1,6 +1,7 @@
 using System.ComponentModel.Composition;
 using System.Windows;
 using Galmeria.DotNetExtras.WPF.MefDialogService;
+using Galmeria.VideoFrameExplorer.Common;
 using Galmeria.VideoFrameExplorer.ViewModel.Dialogs;
 
 namespace Galmeria.VideoFrameExplorer.View.Dialogs
@@ -8,7 +9,7 @@ namespace Galmeria.VideoFrameExplorer.View.Dialogs
     /// <summary>
     /// Interaction logic for ProgressDialog.xaml: starts the command when shown.
     /// </summary>
-    [ExportView("ProgressDialog")]
+    [ExportView(ViewNames.ProgressDialog)]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ProgressDialog : Window
     {

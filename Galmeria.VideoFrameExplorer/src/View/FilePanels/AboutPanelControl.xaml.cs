@@ -1,5 +1,6 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using Galmeria.VideoFrameExplorer.Common;
 using Galmeria.VideoFrameExplorer.Common.ViewService;
 using Galmeria.VideoFrameExplorer.ViewModel.FilePanels;
 
@@ -8,7 +9,7 @@ namespace Galmeria.VideoFrameExplorer.View.FilePanels
     /// <summary>
     /// Interaction logic for AboutPanelControl.xaml
     /// </summary>
-    [ExportUserControlView("AboutPanelControl")]
+    [ExportUserControlView(ViewNames.AboutPanelControl)]
     public partial class AboutPanelControl : UserControl
     {
         public AboutPanelControl()

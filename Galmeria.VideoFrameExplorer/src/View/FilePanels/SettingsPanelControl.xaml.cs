@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using System.ComponentModel.Composition;
+using Galmeria.VideoFrameExplorer.Common;
 using Galmeria.VideoFrameExplorer.Common.ViewService;
 using Galmeria.VideoFrameExplorer.ViewModel.FilePanels;
 
@@ -8,7 +9,7 @@ namespace Galmeria.VideoFrameExplorer.View.FilePanels
     /// <summary>
     /// Interaction logic for SettingsPanelControl.xaml
     /// </summary>
-    [ExportUserControlViewAttribute("SettingsPanelControl")]
+    [ExportUserControlViewAttribute(ViewNames.SettingsPanelControl)]
     public partial class SettingsPanelControl : UserControl
     {
         #region Constructors
