@@ -324,12 +324,11 @@ namespace BitmapWpfApplication1
                 thumbnailDraft.ImageHeight = imageSize.Height;
                 // Width covers the borders, the gaps and the cells. For 3 cells of 200 px: 2 * 10
                 // + 20 + 600 = 640.
-                thumbnailDraft.Width = (widthImageCount - 1) * 10 + 2 * FromBorder + (int)(widthImageCount * imageSize.Width);
+                thumbnailDraft.Width = (widthImageCount - 1) * BetweenImages + 2 * FromBorder + (int)(widthImageCount * imageSize.Width);
                 // The row count rounds up, so 7 frames with 3 per row need 3 rows.
                 var imagesHeight = (int)Math.Ceiling((double)thumbnailDraft.FrameDrafts.Count / widthImageCount);
-                // 85 plus the top border gives the 95 px header offset used for the first row. The
-                // hard-coded 10 matches BetweenImages.
-                thumbnailDraft.Height = 85 + (imagesHeight - 1) * 10 + FromBorder * 2 + (int)(imagesHeight * imageSize.Height);
+                // 85 plus the top border gives the 95 px header offset used for the first row.
+                thumbnailDraft.Height = 85 + (imagesHeight - 1) * BetweenImages + FromBorder * 2 + (int)(imagesHeight * imageSize.Height);
 
                 thumbnailDraft.InfoDraft = new InfoDraft()
                 {
